@@ -10,6 +10,7 @@ namespace MDIApp.GUI
     private string oldText;
     private int selStart, selLength;
     private AdvTextBox editor;
+    private System.Windows.Forms.Button buttonFormat;
     private string path;
     private BlockList blocks;
     private GroupList language;
@@ -19,8 +20,9 @@ namespace MDIApp.GUI
       : base ()
     {
       InitializeComponent ();
-      // The executable's directory with a trailing backslash, e.g. "dir\app.exe" gives "dir\".
-      path = Application.ExecutablePath.Remove ( Application.ExecutablePath.LastIndexOf ("\\"), Application.ExecutablePath.Length - Application.ExecutablePath.LastIndexOf ("\\")) + "\\";
+      Text = docName;
+      // The executable's directory with a trailing separator, e.g. "dir\app.exe" gives "dir\" on Windows.
+      path = Application.ExecutablePath.Remove ( Application.ExecutablePath.LastIndexOf (System.IO.Path.DirectorySeparatorChar), Application.ExecutablePath.Length - Application.ExecutablePath.LastIndexOf (System.IO.Path.DirectorySeparatorChar)) + System.IO.Path.DirectorySeparatorChar;
       editor.TextChanged += new EventHandler (editor_TextChanged);
       editor.MouseUp += new MouseEventHandler (editor_MouseUp);
       editor.KeyUp += new KeyEventHandler (editor_KeyUp);
@@ -50,6 +52,7 @@ namespace MDIApp.GUI
     private void InitializeComponent ()
     {
       this.editor = new MDIApp.GUI.AdvTextBox ();
+      this.buttonFormat = new System.Windows.Forms.Button ();
       this.SuspendLayout ();
       this.editor.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
   | System.Windows.Forms.AnchorStyles.Left)
@@ -57,12 +60,20 @@ namespace MDIApp.GUI
       this.editor.Font = new System.Drawing.Font ("Courier New", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((System.Byte)(204)));
       this.editor.ForeColor = System.Drawing.SystemColors.WindowText;
       this.editor.Name = "editor";
-      this.editor.Size = new System.Drawing.Size (560, 314);
+      this.editor.Size = new System.Drawing.Size (560, 270);
       this.editor.TabIndex = 2;
       this.editor.Text = "";
+      this.buttonFormat.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
+      this.buttonFormat.Location = new System.Drawing.Point (8, 274);
+      this.buttonFormat.Name = "buttonFormat";
+      this.buttonFormat.Size = new System.Drawing.Size (75, 23);
+      this.buttonFormat.TabIndex = 3;
+      this.buttonFormat.Text = "Format";
+      this.buttonFormat.Click += new System.EventHandler (this.buttonFormat_Click);
       this.AutoScaleBaseSize = new System.Drawing.Size (5, 13);
       this.ClientSize = new System.Drawing.Size (560, 301);
       this.Controls.AddRange (new System.Windows.Forms.Control[] {
+                                                          this.buttonFormat,
                                                           this.editor});
       this.Name = "Document";
       this.ResumeLayout (false);
@@ -71,6 +82,8 @@ namespace MDIApp.GUI
     private void buttonFormat_Click (object sender, System.EventArgs e)
     {
       language.Clear ();
+      // Clear also drops the default group 0, which only the constructor adds.
+      language.Add (new Group ());
       language.LoadFromFile ("wordfile.txt");
       string mes = "";
       foreach (Group g in language)
@@ -128,10 +141,12 @@ namespace MDIApp.GUI
           if (end != null && start != null)
             break;
         }
+        // The whole text is reparsed, so every block from start on is replaced.
+        end = blocks [blocks.Count - 1];
         // Index and Begin are taken before the blocks are removed from the list.
         int index = start.Index;
         int oldStart = start.Begin;
-        if (end.Index - start.Index - 2 > 0)
+        if (end.Index - start.Index - 1 > 0)
           blocks.RemoveRange (start.Index + 1, end.Index - start.Index - 1);
         BlockList parsed = parser.Parse (editor.Text);
         if (start.Equals (end))
@@ -155,6 +170,9 @@ namespace MDIApp.GUI
 
         foreach (Block block in blocks.GetRange (index, parsed.Count))
         {
+          // Mono's RichTextBox throws in set_SelectionColor when a non-empty selection is moved
+          // straight onto the next whole-line block; emptying it first changes nothing on Windows.
+          editor.SelectionLength = 0;
           editor.SelectionStart = block.Begin;
           editor.SelectionLength = block.End - block.Begin;
           editor.SelectionColor = parser.language [block.Type].Color;
@@ -196,7 +214,7 @@ namespace MDIApp.GUI
         }
         else
         {
-          if (end.Index - start.Index - 2 > 0)
+          if (end.Index - start.Index - 1 > 0)
             blocks.RemoveRange (start.Index + 1, end.Index - start.Index - 1);
         }
         // Not negative in this branch, e.g. typing "ab" gives 2. Replacing a selection with text
@@ -235,6 +253,7 @@ namespace MDIApp.GUI
 
         foreach (Block block in blocks.GetRange (index, parsed.Count))
         {
+          editor.SelectionLength = 0;
           editor.SelectionStart = block.Begin;
           editor.SelectionLength = block.End - block.Begin;
           editor.SelectionColor = parser.language [block.Type].Color;

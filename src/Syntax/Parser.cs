@@ -65,6 +65,7 @@ namespace MDIApp.Syntax
                         {
                             if (x5())
                             {
+                                z1();
                                 z8();
                                 z6();
                                 y0 = 9;
@@ -230,11 +231,10 @@ namespace MDIApp.Syntax
                                     y0 = 0;
                                 }
                             }
-                            // A slash after a delimiter here moves to state 1 so a comment can
-                            // start immediately.
+                            // A slash moves to state 1 so a comment can start immediately;
+                            // begin stays where it is, as z4 and z5 expect.
                             if (x1())
                             {
-                                z2();
                                 y0 = 1;
                             }
                         }
@@ -308,7 +308,6 @@ namespace MDIApp.Syntax
                         // state just chosen.
                         if (x1() && !x3())
                         {
-                            z2();
                             y0 = 1;
                         }
                         break;
@@ -329,7 +328,6 @@ namespace MDIApp.Syntax
                             }
                             if (x1())
                             {
-                                z2();
                                 y0 = 1;
                             }
                         }
