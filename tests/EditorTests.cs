@@ -14,7 +14,7 @@ namespace MDIApp.Tests
   /// <summary>
   /// A Document made and shown as Main makes it, edited on its editor control the way keys edit
   /// it: each change is followed by the editor's KeyUp, after which every block lies inside the
-  /// text with Begin <= End.
+  /// text with Begin <= End, and the blocks stay in text order.
   /// </summary>
   public sealed class Window : IDisposable
   {
@@ -33,8 +33,12 @@ namespace MDIApp.Tests
       typeof (Control).GetMethod ("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance)
         .Invoke (Editor, new object[] { new KeyEventArgs (Keys.None) });
       BlockList blocks = (BlockList) typeof (Document).GetField ("blocks", BindingFlags.NonPublic | BindingFlags.Instance).GetValue (Doc);
+      int begin = 0;
       foreach (Block b in blocks)
-        Assert.True (0 <= b.Begin && b.Begin <= b.End && b.End <= Editor.Text.Length, Editor.Text + ": " + blocks);
+      {
+        Assert.True (begin <= b.Begin && b.Begin <= b.End && b.End <= Editor.Text.Length, Editor.Text + ": " + blocks);
+        begin = b.Begin;
+      }
     }
 
     public void Type (string text)
@@ -145,6 +149,11 @@ namespace MDIApp.Tests
         w.Type ("print");
         Assert.Equal ("if (x) print(12);", w.Editor.Text);
         AssertColour (Color.Goldenrod, w, "print");
+        // Pasting over three blocks.
+        w.Caret (3, 3);
+        w.Editor.SelectedText = "(y)";
+        w.KeyUp ();
+        Assert.Equal ("if (y) print(12);", w.Editor.Text);
       }
     }
 

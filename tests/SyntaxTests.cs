@@ -54,6 +54,17 @@ namespace MDIApp.Tests
         Assert.True (blocks.Cast<Block> ().Any (b => b.Begin <= k && k < b.End), k + " in " + blocks);
     }
 
+    /// <summary>The type shown after a number, a division, a $ word and a comment ending in "**/".</summary>
+    [Theory]
+    [InlineData ("1if x", 1, 6)]
+    [InlineData ("a/if x", 2, 6)]
+    [InlineData ("$this x", 0, 5)]
+    [InlineData ("/* a **/ x", 9, 1)]
+    public void ParseTypesWhatFollowsEachState (string text, int position, int type)
+    {
+      Assert.Equal (type, TypeAt (NewParser ().Parse (text), position));
+    }
+
     [Fact]
     public void ParseLogsEveryStep ()
     {

@@ -72,6 +72,7 @@ namespace MDIApp.Syntax
       this.Add (new Group (ref zis, "strings", delimeters, System.Drawing.Color.Black));
       this.Add (new Group (ref zis, "comments", delimeters, System.Drawing.Color.Green));
       _s = f.ReadToEnd ();
+      f.Close ();
       NOG = 8;
       SG = _s.Split ('#');
       for (int i = 1; i <= NOG; i++)

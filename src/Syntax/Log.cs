@@ -128,7 +128,7 @@ namespace MDIApp.Syntax
     }
 
     /// <summary>
-    /// x is a condition number from 1 to 12. Any other value writes an empty indented line.
+    /// x is a condition number from 1 to 13. Any other value writes an empty indented line.
     /// </summary>
     public void PrintXLog(int x)/* output is a condition that is_true */
     {
@@ -172,6 +172,9 @@ namespace MDIApp.Syntax
         case 12:
           s = "x12() - Слово без последнего символа входит в словарь слов.<br>";
           break;
+        case 13:
+          s = "x13() - Слово без последнего символа входит в словарь ключевых слов.<br>";
+          break;
       }
       log = File.AppendText ("log.html");
       log.WriteLine ("<font face=Courier New size=2>");
@@ -183,7 +186,7 @@ namespace MDIApp.Syntax
     }
 
     /// <summary>
-    /// z is an action number from 1 to 13. Any other value writes an empty indented line.
+    /// z is an action number from 1 to 14. Any other value writes an empty indented line.
     /// </summary>
     public void PrintZLog(int z)/* output is an action that is done */
     {
@@ -229,6 +232,9 @@ namespace MDIApp.Syntax
           break;
         case 13:
           s = "z13() - Создание блока слов без последнго символа.<br>";
+          break;
+        case 14:
+          s = "z14() - Создание блока цифр без последнего символа.<br>";
           break;
       }
       log = File.AppendText ("log.html");

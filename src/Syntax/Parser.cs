@@ -157,7 +157,11 @@ namespace MDIApp.Syntax
                             y0 = 8;
                         }
                         else
+                        {
+                            // Any other character is scanned again in state 0.
                             y0 = 0;
+                            goto case 0;
+                        }
                         break;
                     }
                     case 2:
@@ -182,15 +186,15 @@ namespace MDIApp.Syntax
                             y0 = 8;
                         }
                         // In state 3 a slash right after the asterisk ends the comment with type 2
-                        // and starts the next segment after it; any other character falls back to
-                        // state 2.
+                        // and starts the next segment after it; another asterisk stays in state 3,
+                        // and any other character falls back to state 2.
                         if (x1() && !x3())
                         {
                             z3();
                             z2();
                             y0 = 0;
                         }
-                        else
+                        else if (!x2())
                             y0 = 2;
                         break;
                     }
@@ -213,12 +217,13 @@ namespace MDIApp.Syntax
                     case 5:
                     {
                         // State 5 follows a dollar sign. On a delimiter the span is emitted as
-                        // type 5 if x7 finds it in word list 5, otherwise as type 8.
+                        // type 5 if x13 finds it, without the delimiter, in word list 5, otherwise
+                        // as type 8.
                         if (!x3())
                         {
                             if (x6())
                             {
-                                if (x7())
+                                if (x13())
                                 {
                                     z7();
                                     z8();
@@ -248,9 +253,12 @@ namespace MDIApp.Syntax
                             }
                             else if (x6())
                             {
-                                z6();
+                                if (x13())
+                                    z7();
+                                else
+                                    z6();
                                 z8();
-                                z3();
+                                z1();
                             }
                             else
                                 z6();
@@ -316,15 +324,15 @@ namespace MDIApp.Syntax
                     {
                         // State 7 continues an operator run from list 3; the first non-operator
                         // emits the run as type 3, excluding that character, and restarts scanning
-                        // from it.
+                        // from it in state 0.
                         if (!x3())
                         {
                             if (!x10())
                             {
-                                z10();
+                                z14();
                                 z8();
-                                z1();
                                 y0 = 0;
+                                goto case 0;
                             }
                             if (x1())
                             {
@@ -335,9 +343,10 @@ namespace MDIApp.Syntax
                         {
                             if (!x10())
                             {
-                                z10();
+                                z14();
                                 z8();
                                 y0 = 0;
+                                goto case 0;
                             }
                             else
                                 z10();
@@ -488,6 +497,18 @@ namespace MDIApp.Syntax
             }
             return false;
         }
+        public bool x13()
+        {
+            if (begin >= i)
+                return false;
+            string tmp6 = text.Substring(begin, i - begin);
+            if (language[5].Contains(tmp6))
+            {
+                log.PrintXLog(13);
+                return true;
+            }
+            return false;
+        }
 
 
         //z определения
@@ -573,6 +594,12 @@ namespace MDIApp.Syntax
             end = i;
             result.Add(new Block(begin, end, 6));
             log.PrintZLog(13);
+        }
+        public void z14()
+        {
+            end = i;
+            result.Add(new Block(begin, end, 3));
+            log.PrintZLog(14);
         }
     }
 }
