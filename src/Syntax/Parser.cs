@@ -334,10 +334,6 @@ namespace MDIApp.Syntax
                                 y0 = 0;
                                 goto case 0;
                             }
-                            if (x1())
-                            {
-                                y0 = 1;
-                            }
                         }
                         else
                         {
