@@ -427,8 +427,7 @@ namespace MDIApp.Syntax
             if (begin >= i)
                 return false;
             // The length i - begin + 1 includes the current character.
-            string tmp1 = text.Substring(begin, i - begin + 1);
-            if (language[5].Contains(tmp1))
+            if (language[5].Contains(text.Substring(begin, i - begin + 1)))
             {
                 log.PrintXLog(7);
                 return true;
@@ -439,8 +438,7 @@ namespace MDIApp.Syntax
         {
             if (begin >= i)
                 return false;
-            string tmp2 = text.Substring(begin, i - begin + 1);
-            if (language[10].Contains(tmp2))
+            if (language[10].Contains(text.Substring(begin, i - begin + 1)))
             {
                 log.PrintXLog(8);
                 return true;
@@ -452,8 +450,7 @@ namespace MDIApp.Syntax
             if (begin >= i)
                 return false;
             // The length i - begin excludes the current character, which is the delimiter.
-            string tmp3 = text.Substring(begin, i - begin);
-            if (language[10].Contains(tmp3))
+            if (language[10].Contains(text.Substring(begin, i - begin)))
             {
                 log.PrintXLog(9);
                 return true;
@@ -473,8 +470,7 @@ namespace MDIApp.Syntax
         {
             if (begin >= i)
                 return false;
-            string tmp4 = text.Substring(begin, i - begin + 1);
-            if (language[6].Contains(tmp4))
+            if (language[6].Contains(text.Substring(begin, i - begin + 1)))
             {
                 log.PrintXLog(11);
                 return true;
@@ -485,8 +481,7 @@ namespace MDIApp.Syntax
         {
             if (begin >= i)
                 return false;
-            string tmp5 = text.Substring(begin, i - begin);
-            if (language[6].Contains(tmp5))
+            if (language[6].Contains(text.Substring(begin, i - begin)))
             {
                 log.PrintXLog(12);
                 return true;
@@ -497,8 +492,7 @@ namespace MDIApp.Syntax
         {
             if (begin >= i)
                 return false;
-            string tmp6 = text.Substring(begin, i - begin);
-            if (language[5].Contains(tmp6))
+            if (language[5].Contains(text.Substring(begin, i - begin)))
             {
                 log.PrintXLog(13);
                 return true;
