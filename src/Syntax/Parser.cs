@@ -322,7 +322,7 @@ namespace MDIApp.Syntax
                     }
                     case 7:
                     {
-                        // State 7 continues an operator run from list 3; the first non-operator
+                        // State 7 continues a run of digits from list 3; the first non-digit
                         // emits the run as type 3, excluding that character, and restarts scanning
                         // from it in state 0.
                         if (!x3())
