@@ -66,7 +66,7 @@ namespace MDIApp.Syntax
       StreamReader f = File.OpenText (filename);
       int NOG = 0;
       string _s;
-      string[] SG = new string[8];
+      string[] SG;
       StringCollection delimeters = new StringCollection ();
       // Added with no words before the file's groups, so they take indexes 1 and 2.
       this.Add (new Group (ref zis, "strings", delimeters, System.Drawing.Color.Black));
@@ -79,8 +79,7 @@ namespace MDIApp.Syntax
       {
         // Splitting on single spaces turns two spaces in a row into an empty word.
         int amount = SG [i].Split (' ').Length;
-        string[] temp = new string[amount];
-        temp = SG [i].Split (' ');
+        string[] temp = SG [i].Split (' ');
         for (int j = 1; j < amount; ++j)
           delimeters.Add (temp [j]);
         // The case labels are interned literals, so an unknown section name returns null or
