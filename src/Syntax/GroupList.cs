@@ -67,10 +67,10 @@ namespace MDIApp.Syntax
       int NOG = 0;
       string _s;
       string[] SG;
-      StringCollection delimeters = new StringCollection ();
+      StringCollection sectionWords = new StringCollection ();
       // Added with no words before the file's groups, so they take indexes 1 and 2.
-      this.Add (new Group (ref zis, "strings", delimeters, System.Drawing.Color.Black));
-      this.Add (new Group (ref zis, "comments", delimeters, System.Drawing.Color.Green));
+      this.Add (new Group (ref zis, "strings", sectionWords, System.Drawing.Color.Black));
+      this.Add (new Group (ref zis, "comments", sectionWords, System.Drawing.Color.Green));
       _s = f.ReadToEnd ();
       f.Close ();
       NOG = 8;
@@ -81,44 +81,44 @@ namespace MDIApp.Syntax
         int amount = SG [i].Split (' ').Length;
         string[] temp = SG [i].Split (' ');
         for (int j = 1; j < amount; ++j)
-          delimeters.Add (temp [j]);
+          sectionWords.Add (temp [j]);
         // The case labels are interned literals, so an unknown section name returns null or
         // matches no case. No group is added for it.
         switch (string.IsInterned (temp [0]))
         {
           case "delimeters":
             // The delimiter group also gets space and newline.
-            delimeters.Add (" ");
-            delimeters.Add ("\n");
-            this.Add (new Group (ref zis, temp [0], delimeters, System.Drawing.Color.Black));
+            sectionWords.Add (" ");
+            sectionWords.Add ("\n");
+            this.Add (new Group (ref zis, temp [0], sectionWords, System.Drawing.Color.Black));
             break;
           case "keywords":
-            this.Add (new Group (ref zis, temp [0], delimeters, System.Drawing.Color.Blue));
+            this.Add (new Group (ref zis, temp [0], sectionWords, System.Drawing.Color.Blue));
             break;
           case "words":
-            this.Add (new Group (ref zis, temp [0], delimeters, System.Drawing.Color.Blue));
+            this.Add (new Group (ref zis, temp [0], sectionWords, System.Drawing.Color.Blue));
             break;
           case "operators":
-            this.Add (new Group (ref zis, temp [0], delimeters, System.Drawing.Color.Blue));
+            this.Add (new Group (ref zis, temp [0], sectionWords, System.Drawing.Color.Blue));
             break;
           case "variables":
-            this.Add (new Group (ref zis, temp [0], delimeters, System.Drawing.Color.Brown));
+            this.Add (new Group (ref zis, temp [0], sectionWords, System.Drawing.Color.Brown));
             break;
           case "constants":
-            this.Add (new Group (ref zis, temp [0], delimeters, System.Drawing.Color.DarkRed));
+            this.Add (new Group (ref zis, temp [0], sectionWords, System.Drawing.Color.DarkRed));
             break;
 
           case "functions":
-            this.Add (new Group (ref zis, temp [0], delimeters, System.Drawing.Color.Goldenrod));
+            this.Add (new Group (ref zis, temp [0], sectionWords, System.Drawing.Color.Goldenrod));
             break;
 
           case "numbers":
-            this.Add (new Group (ref zis, temp [0], delimeters, System.Drawing.Color.Green));
+            this.Add (new Group (ref zis, temp [0], sectionWords, System.Drawing.Color.Green));
             break;
         }//switch
         // One collection serves every section. Clearing it works because each Group kept its own
         // copy.
-        delimeters.Clear ();
+        sectionWords.Clear ();
       }//for
     }//func
   }
