@@ -78,8 +78,8 @@ namespace MDIApp.Syntax
       for (int i = 1; i <= NOG; i++)
       {
         // Splitting on single spaces turns two spaces in a row into an empty word.
-        int amount = SG [i].Split (' ').Length;
         string[] temp = SG [i].Split (' ');
+        int amount = temp.Length;
         for (int j = 1; j < amount; ++j)
           sectionWords.Add (temp [j]);
         // The case labels are interned literals, so an unknown section name returns null or
